@@ -1,5 +1,6 @@
 using SuperSocket.SocketBase;
 using SuperWebSocket;
+using System;
 using System.Collections.Concurrent;
 using SuperWebSocket.SubProtocol;
 using My.Commands.Core;
@@ -13,6 +14,15 @@ namespace My.Commands.Private
     {
         public GET_STATUS()
         {
+        }
+
+        protected override void ExecuteAsyncJsonCommand(WebSocketSession session, string token, DefaultMessage requestInfo)
+        {
+            if (requestInfo == null)
+            {
+                throw new ArgumentNullException("requestInfo");
+            }
+            SendJsonResponse(session, token, new DefaultResponse(session.Connected));
         }
      }
 }
