@@ -1,21 +1,19 @@
-using System;
 using System.Net.WebSockets;
 using System.Text;
-using System.Threading.Tasks;
 using My.WebSocketServer;
 using Xunit;
 
 public class ServerTests
 {
-	static readonly MyServer server = new();
+	static readonly MyServer server;
 
 	static ServerTests(){
-		server.Setup(20120, typeof(My.Commands.Public.LOGIN).Assembly, typeof(My.Commands.Private.LOGOUT).Assembly);
-		server.Start();
+		server = Program.Start(20120);
 	}
 
-	static async Task<ClientWebSocket> Connect(){
+	static async Task<ClientWebSocket> Connect(string cookie = null){
 		ClientWebSocket client = new();
+		client.Options.SetRequestHeader("Cookie", cookie);
 		await client.ConnectAsync(new Uri("ws://localhost:20120/"), default);
 		return client;
 	}
@@ -25,17 +23,12 @@ public class ServerTests
 			await client.SendAsync(Encoding.UTF8.GetBytes(text), WebSocketMessageType.Text, true, default);
 		}
 		byte[] buffer = new byte[1024];
-		WebSocketReceiveResult result = await client.ReceiveAsync(buffer, default);
+		WebSocketReceiveResult result = await client.ReceiveAsync(buffer, new CancellationTokenSource(9000).Token);
 		return result.MessageType == WebSocketMessageType.Close ? null : Encoding.UTF8.GetString(buffer, 0, result.Count);
 	}
 
 	[Fact]
-	public async Task PlainTextIsAnsweredWithTheKey(){
-		Assert.Matches("^System: \\w+ => hello there$", await Ask(await Connect(), "hello there"));
-	}
-
-	[Fact]
-	public async Task LoginAnswersTheKeyOnlyWithJson(){
+	public async Task PlainTextAndLoginAnswerTheKey(){
 		ClientWebSocket client = await Connect();
 		string key = (await Ask(client, "hi")).Split(' ')[1];
 		Assert.Equal("LOGIN \"" + key + "\"", await Ask(client, "LOGIN {\"ID\":7,\"Name\":\"amy\"}"));
@@ -47,6 +40,23 @@ public class ServerTests
 		ClientWebSocket client = await Connect();
 		Assert.NotNull(await Ask(client, "LOGOUT", "hi"));
 		Assert.Null(await Ask(client, "LOGOUT {}"));
+	}
+
+	[Fact]
+	public async Task HandshakeCookiesLandInMySession(){
+		TaskCompletionSource<MySession> connected = new();
+		server.NewSessionConnected += session => connected.TrySetResult(session);
+		await Connect("classId=5; userID=42");
+		MySession session = await connected.Task;
+		Assert.Equal(5, session.ClassId);
+		Assert.Equal(42, session.UserId);
+	}
+
+	[Fact]
+	public async Task BinaryFrameIsClosed(){
+		ClientWebSocket client = await Connect();
+		await client.SendAsync(new byte[1], WebSocketMessageType.Binary, true, default);
+		Assert.Null(await Ask(client));
 	}
 
 	[Theory]

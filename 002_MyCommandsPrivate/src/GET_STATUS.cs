@@ -1,6 +1,5 @@
 using SuperSocket.SocketBase;
 using SuperWebSocket;
-using System;
 using System.Collections.Concurrent;
 using SuperWebSocket.SubProtocol;
 using My.Commands.Core;

@@ -7,7 +7,7 @@ namespace My.WebSocketServer{
 	/// <summary>
 	/// Description of MyWebSocketServer.
 	/// </summary>
-	public class MyServer:WebSocketServer<WebSocketSession>
+	public class MyServer:WebSocketServer<MySession>
 	{
 		public MyServer(){
 			NewMessageReceived += HandleNewMessageReceived;

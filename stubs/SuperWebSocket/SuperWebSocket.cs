@@ -1,18 +1,11 @@
 // Stand-in of ours for SuperSocket and SuperWebSocket, which no registry serves.
-using System;
-using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.WebSockets;
 using System.Reflection;
 using System.Text;
-using System.Threading.Tasks;
 using Newtonsoft.Json;
 using SuperSocket.SocketBase;
-using SuperWebSocket.Protocol;
-using SuperWebSocket.SubProtocol;
 
 namespace SuperSocket.SocketBase{
 	public class Logger
@@ -28,11 +21,16 @@ namespace SuperWebSocket.Protocol{
 	{
 		string Key{ get; }
 	}
-
-	record Fragment(string Key):IWebSocketFragment;
 }
 
 namespace SuperWebSocket{
+	record Fragment(string Key):Protocol.IWebSocketFragment;
+
+	public abstract class SubCommand
+	{
+		internal abstract void Execute(WebSocketSession session, string token, string json);
+	}
+
 	public class WebSocketSession
 	{
 		internal WebSocket Socket;
@@ -52,7 +50,7 @@ namespace SuperWebSocket{
 		protected internal virtual void OnHandShaked(){
 		}
 
-		public virtual void HandleUnknownCommand(IWebSocketFragment cmdInfo){
+		public virtual void HandleUnknownCommand(Protocol.IWebSocketFragment cmdInfo){
 			Close();
 		}
 	}
@@ -62,11 +60,12 @@ namespace SuperWebSocket{
 		readonly HttpListener listener = new();
 		readonly Dictionary<string, SubCommand> commands = new();
 		public Logger Logger{ get; } = new();
+		public event Action<TWebSocketSession> NewSessionConnected;
 		public event Action<TWebSocketSession, string> NewMessageReceived;
 
 		public void Setup(int port, params Assembly[] assemblies){
 			listener.Prefixes.Add("http://*:" + port + "/");
-			foreach(Type type in assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(SubCommand)))){
+			foreach(Type type in assemblies.SelectMany(a => a.GetTypes()).Where(t => t.IsSubclassOf(typeof(SubCommand)))){
 				commands[type.Name] = (SubCommand)Activator.CreateInstance(type);
 			}
 		}
@@ -88,6 +87,7 @@ namespace SuperWebSocket{
 				}
 				session.Socket = (await context.AcceptWebSocketAsync(null)).WebSocket;
 				session.OnHandShaked();
+				NewSessionConnected?.Invoke(session);
 				byte[] buffer = new byte[4096];
 				MemoryStream message = new();
 				WebSocketReceiveResult result;
@@ -115,9 +115,8 @@ namespace SuperWebSocket{
 		void Handle(TWebSocketSession session, string message){
 			string name = message.Split(' ')[0];
 			string[] head = name.Split('-', 2);
-			SubCommand command;
 			try{
-				if(commands.TryGetValue(head[0], out command)){
+				if(commands.TryGetValue(head[0], out SubCommand command)){
 					command.Execute(session, head.ElementAtOrDefault(1), message.Substring(name.Length));
 				}else{
 					NewMessageReceived?.Invoke(session, message);
@@ -130,11 +129,6 @@ namespace SuperWebSocket{
 }
 
 namespace SuperWebSocket.SubProtocol{
-	public abstract class SubCommand
-	{
-		internal abstract void Execute(WebSocketSession session, string token, string json);
-	}
-
 	public abstract class JsonSubCommand<T>:SubCommand
 	{
 		internal override void Execute(WebSocketSession session, string token, string json){
@@ -151,8 +145,7 @@ namespace SuperWebSocket.SubProtocol{
 	public abstract class AsyncJsonSubCommand<T>:SubCommand
 	{
 		internal override void Execute(WebSocketSession session, string token, string json){
-			T requestInfo = JsonConvert.DeserializeObject<T>(json);
-			Task.Run(() => ExecuteAsyncJsonCommand(session, token, requestInfo)).ContinueWith(task => session.Logger.LogError(task.Exception), TaskContinuationOptions.OnlyOnFaulted);
+			Task.Run(() => ExecuteAsyncJsonCommand(session, token, JsonConvert.DeserializeObject<T>(json))).ContinueWith(task => session.Logger.LogError(task.Exception), TaskContinuationOptions.OnlyOnFaulted);
 		}
 
 		protected abstract void ExecuteAsyncJsonCommand(WebSocketSession session, string token, T requestInfo);
